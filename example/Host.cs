@@ -1,0 +1,291 @@
+// The host's part: settings, the service, frames of 0.02 s and the input commands of the start.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using UnityEngine.Video;
+using TMPro;
+using SedationService;
+
+namespace Example
+{
+    public class Host : IDisposable
+    {
+        public const float FrameTime = 0.02f;
+        public StatHolderScript Stat;
+        public ServiceStub Service;
+        public string Url;
+
+        /// <summary>
+        /// Settings: --url (without it the service stand-in starts here on a free loopback port with a copy of
+        /// its data), --key, --data (the persistent-data folder), --screen WIDTHxHEIGHT.
+        /// </summary>
+        public Host(params string[] args)
+        {
+            Dictionary<string, string> settings = new Dictionary<string, string>();
+            for (int i = 0; i + 1 < args.Length; i += 2)
+            {
+                settings[args[i].TrimStart('-')] = args[i + 1];
+            }
+            string key;
+            settings.TryGetValue("key", out key);
+            if (!settings.TryGetValue("url", out Url))
+            {
+                string data = Path.Combine(Path.GetTempPath(), "sedsim-service-" + Guid.NewGuid().ToString("N"));
+                CopyFolder(Path.Combine(AppContext.BaseDirectory, "data"), data);
+                Service = new ServiceStub(data);
+                TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+                probe.Start();
+                int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+                probe.Stop();
+                Service.Start(port);
+                Url = "http://127.0.0.1:" + port + "/service";
+                key = key ?? Service.Key;
+            }
+            World.Reset();
+            string folder;
+            Application.persistentDataPath = settings.TryGetValue("data", out folder) ? folder : Path.Combine(Path.GetTempPath(), "sedsim");
+            Directory.CreateDirectory(Application.persistentDataPath);
+            string screen;
+            if (settings.TryGetValue("screen", out screen))
+            {
+                string[] size = screen.Split('x');
+                Screen.width = int.Parse(size[0]);
+                Screen.height = int.Parse(size[1]);
+            }
+            Stat = Scene.Build(Url, key ?? "");
+            World.Step(FrameTime);
+        }
+
+        public void Dispose()
+        {
+            if (Service != null)
+            {
+                Service.Stop();
+            }
+        }
+
+        public void Wait(float seconds)
+        {
+            for (int frames = (int)Math.Round(seconds / FrameTime); frames > 0 && !Application.quitRequested; frames--)
+            {
+                World.Step(FrameTime);
+            }
+        }
+
+        /// <summary>Runs one input command and the frame after it; returns what the command shows.</summary>
+        public string Run(string line)
+        {
+            string[] words = line.Trim().Split(' ');
+            string command = words[0];
+            if (command == "" || command.StartsWith("#"))
+            {
+                return "";
+            }
+            if (command == "wait")
+            {
+                Wait(Number(words[1]));
+                return "";
+            }
+            if (command == "quit")
+            {
+                Application.Quit();
+                return "";
+            }
+            string rest = string.Join(" ", words, Math.Min(2, words.Length), Math.Max(0, words.Length - 2));
+            GameObject target = words.Length > 1 ? Scene.Named(words[1]) : null;
+            if (target == null && Array.IndexOf(new[] { "mouse", "scroll", "key", "pinch", "overui" }, command) < 0)
+            {
+                return "no object named " + (words.Length > 1 ? words[1] : "");
+            }
+            switch (command)
+            {
+                case "show":
+                    return Show(target);
+                case "get":
+                    return Get(target, words[2]);
+                case "click":
+                    if (target.GetComponent<Dropdown>() && target.GetComponents<MonoBehaviour>().Length == 0)
+                    {
+                        Scene.ToggleList(target);
+                        break;
+                    }
+                    if (!Send(target, "OnMouseDown"))
+                    {
+                        return words[1] + " is not active";
+                    }
+                    Send(target, "OnMouseUp");
+                    break;
+                case "down":
+                case "drag":
+                case "up":
+                    string message = command == "down" ? "OnMouseDown" : command == "drag" ? "OnMouseDrag" : "OnMouseUp";
+                    if (!Send(target, message))
+                    {
+                        return words[1] + " is not active";
+                    }
+                    break;
+                case "call":
+                    Call(target, words[2], words.Length > 3 ? string.Join(" ", words, 3, words.Length - 3) : null);
+                    break;
+                case "select":
+                    target.GetComponent<Dropdown>().value = int.Parse(words[2]);
+                    break;
+                case "toggle":
+                    target.GetComponent<Toggle>().isOn = words[2] == "on";
+                    break;
+                case "type":
+                    target.GetComponent<TMP_InputField>().text = rest;
+                    break;
+                case "enter":
+                    target.SendMessage("OnTriggerEnter", Scene.Named(words[2]).GetComponent<Collider>());
+                    break;
+                case "mouse":
+                    Input.mousePosition = new Vector3(Number(words[1]), Number(words[2]), 0);
+                    Input.SetMouseButton(words.Length > 3 && words[3] == "held");
+                    break;
+                case "scroll":
+                    Input.SetAxis("Mouse ScrollWheel", Number(words[1]));
+                    break;
+                case "key":
+                    Input.SetKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true), words[2] == "down");
+                    break;
+                case "pinch":
+                    // Two fingers moving apart (or together) by the distance in one frame, centred on the screen.
+                    float spread = Number(words[1]);
+                    Vector2 centre = new Vector2(Screen.width / 2f, Screen.height / 2f);
+                    float half = (200 + spread) / 2f;
+                    Touch left = new Touch { fingerId = 0, position = centre - new Vector2(half, 0), deltaPosition = new Vector2(-spread / 2f, 0) };
+                    Touch right = new Touch { fingerId = 1, position = centre + new Vector2(half, 0), deltaPosition = new Vector2(spread / 2f, 0) };
+                    Input.SetTouches(left, right);
+                    World.Step(FrameTime);
+                    Input.SetTouches();
+                    return "";
+                case "overui":
+                    EventSystem.current.pointerOverUI = words[1] == "on";
+                    break;
+                default:
+                    return "unknown command " + command;
+            }
+            World.Step(FrameTime);
+            return "";
+        }
+
+        // Sends a mouse message to the scripts of an active object, as the engine does for its collider.
+        static bool Send(GameObject target, string message)
+        {
+            if (!target.activeInHierarchy)
+            {
+                return false;
+            }
+            target.SendMessage(message);
+            return true;
+        }
+
+        // A button or control event: Script.Method with an optional argument of the method's type.
+        static void Call(GameObject target, string scriptMethod, string arg)
+        {
+            string[] parts = scriptMethod.Split('.');
+            foreach (MonoBehaviour script in target.GetComponents<MonoBehaviour>())
+            {
+                if (script.GetType().Name != parts[0])
+                {
+                    continue;
+                }
+                foreach (MethodInfo method in script.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance))
+                {
+                    ParameterInfo[] parameters = method.GetParameters();
+                    if (method.Name != parts[1] || parameters.Length != (arg == null ? 0 : 1))
+                    {
+                        continue;
+                    }
+                    object[] values = arg == null ? new object[0] : new[] { Convert.ChangeType(arg, parameters[0].ParameterType, CultureInfo.InvariantCulture) };
+                    try
+                    {
+                        object result = method.Invoke(script, values);
+                        if (result is IEnumerator)
+                        {
+                            script.StartCoroutine((IEnumerator)result);
+                        }
+                    }
+                    catch (TargetInvocationException e)
+                    {
+                        Debug.LogException(e.InnerException);
+                    }
+                    return;
+                }
+            }
+            Debug.LogError("no " + scriptMethod + " on " + target.name);
+        }
+
+        static string Show(GameObject target)
+        {
+            StringBuilder shown = new StringBuilder(target.name + " active=" + target.activeInHierarchy);
+            foreach (Text text in target.GetComponents<Text>()) shown.Append(" text=\"" + text.text + "\" fontSize=" + text.fontSize);
+            foreach (TMP_Text tmp in target.GetComponents<TMP_Text>()) shown.Append(" text=\"" + tmp.text + "\" fontSize=" + tmp.fontSize);
+            foreach (TMP_InputField input in target.GetComponents<TMP_InputField>()) shown.Append(" text=\"" + input.text + "\"");
+            foreach (Toggle toggle in target.GetComponents<Toggle>()) shown.Append(" isOn=" + toggle.isOn);
+            foreach (Dropdown dropdown in target.GetComponents<Dropdown>())
+            {
+                List<string> options = dropdown.options.ConvertAll(option => option.text);
+                shown.Append(" value=" + dropdown.value + " options=[" + string.Join(" / ", options) + "]");
+            }
+            foreach (LineRenderer line in target.GetComponents<LineRenderer>())
+            {
+                shown.Append(" points=" + line.positionCount);
+                for (int n = 0; n < Math.Min(line.positionCount, 5); n++) shown.Append(" (" + line.GetPosition(n).x.ToString("0.#") + "," + line.GetPosition(n).y.ToString("0.#") + ")");
+            }
+            foreach (Animator animator in target.GetComponents<Animator>()) shown.Append(" triggers=[" + string.Join(",", animator.triggers) + "]");
+            foreach (Camera camera in target.GetComponents<Camera>()) shown.Append(" fieldOfView=" + camera.fieldOfView);
+            foreach (VideoPlayer video in target.GetComponents<VideoPlayer>()) shown.Append(" video time=" + video.time.ToString("0.##") + " playing=" + video.isPlaying);
+            foreach (AudioSource audio in target.GetComponents<AudioSource>()) shown.Append(" audio time=" + audio.time.ToString("0.##") + " playing=" + audio.isPlaying);
+            Vector3 position = target.transform.position;
+            shown.Append(" position=(" + position.x.ToString("0.##") + ", " + position.y.ToString("0.##") + ", " + position.z.ToString("0.##") + ")");
+            return shown.ToString();
+        }
+
+        static string Get(GameObject target, string scriptField)
+        {
+            string[] parts = scriptField.Split('.');
+            foreach (MonoBehaviour script in target.GetComponents<MonoBehaviour>())
+            {
+                if (script.GetType().Name != parts[0])
+                {
+                    continue;
+                }
+                MemberInfo[] members = script.GetType().GetMember(parts[1], BindingFlags.Public | BindingFlags.Instance);
+                object value = members.Length == 0 ? null : members[0] is FieldInfo ? ((FieldInfo)members[0]).GetValue(script) : ((PropertyInfo)members[0]).GetValue(script);
+                if (value is IEnumerable && !(value is string))
+                {
+                    List<string> items = new List<string>();
+                    foreach (object item in (IEnumerable)value) items.Add("" + item);
+                    value = "[" + string.Join(", ", items) + "]";
+                }
+                return scriptField + " = " + value;
+            }
+            return "no " + parts[0] + " on " + target.name;
+        }
+
+        static float Number(string text)
+        {
+            return float.Parse(text, CultureInfo.InvariantCulture);
+        }
+
+        static void CopyFolder(string from, string to)
+        {
+            Directory.CreateDirectory(to);
+            foreach (string file in Directory.GetFiles(from))
+            {
+                File.Copy(file, Path.Combine(to, Path.GetFileName(file)));
+            }
+        }
+    }
+}
