@@ -560,6 +560,10 @@ public partial class StatHolderScript : MonoBehaviour {
   /// </summary>
   public void LoadCaseInfo(){
     string[] CaseInfoRow = CaseInfoSel.Split('|');
+    // No case chosen yet: the briefing opens as it is.
+    if(CaseInfoRow.Length < 7){
+      return;
+    }
     CaseLearningObj = CaseInfoRow[2];
     CasePreEval = CaseInfoRow[3];
     CaseID = CaseInfoRow[5];
