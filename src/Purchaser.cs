@@ -155,6 +155,10 @@ public class Purchaser : MonoBehaviour, IStoreListener
                 PurchaseForm.SetActive(false);
                 PurchaseFormOK.SetActive(true);
             }
+            else
+            {
+                StartCoroutine(checkProduct(prodid));
+            }
         }
     }
 
