@@ -16,8 +16,8 @@ public class KeepMenuOnScreen : MonoBehaviour
     }
     void KeepFullyOnScreen()
     {
-        // The screen size is read into a local that nothing uses.
         var size = new Vector2(Screen.width, Screen.height);
+        ClipBoard.transform.position = new Vector3(Mathf.Clamp(ClipBoard.transform.position.x, 0f, size.x), Mathf.Clamp(ClipBoard.transform.position.y, 0f, size.y), ClipBoard.transform.position.z);
     }
     
 }
