@@ -19,9 +19,9 @@ namespace Example
         static readonly string[] ChartButtons = { "CaseHelpButton", "EvaluationButton", "PatientInfoButton", "OAASButton",
             "LearningButton", "ResuscitateButton", "StartProcedureButton", "CaseLogButton", "AboutButton", "AboutButtonNew" };
         static readonly string[] ScrollViews = { "ScrollCaseView", "ScrollViewClip", "ScrollViewAbout", "ScrollViewAboutClip" };
-        // Panels and characters that the scene starts with open; every other object made for a field starts closed.
+        // Panels, characters and controls that the scene starts with shown; every other object made for a field starts closed.
         static readonly string[] StartActive = { "MainPlayer", "MainPlayerNurse", "MainCamera", "videoPlayer", "QuickTutorialAudio",
-            "GiveDrugAudio", "PurchaseForm", "mainCamera" };
+            "GiveDrugAudio", "PurchaseForm", "mainCamera", "MainLogo", "CaseTypeDropDown" };
         // Icons of the game UI whose field names are also the names of StatHolderScript's panels.
         static readonly Dictionary<string, string> Icons = new Dictionary<string, string> {
             { "OxygenUI", "OxygenIcon" }, { "MenuUI", "MenuIcon" }, { "TimeOutUI", "TimeOutIcon" } };
@@ -111,9 +111,17 @@ namespace Example
             Make("ReplayButton", true).AddComponent<DavidReplayButton>();
             Make("CaseInfoMonitor", true).AddComponent<CaseInfoMonitor>();
             Make("Monitor", true).AddComponent<StartMonitor>();
+            // The views the characters' clicks switch between (the walking player's, FPSController, is shown), apart
+            // from the objects clicked; the switch is refused while the case-selection panel is open.
+            GameObject[] views = { Make("SurgeonAView", false), Make("SurgeonDView", false), Make("PatientView", false) };
+            stat.SelectCaseTypeUI = Make("SelectCaseTypeUI", false);
             foreach (string name in new[] { "SurgeonA", "SurgeonB", "SurgeonD", "Anesthesia", "Patient" })
             {
-                Make(name, true).AddComponent<ChangeCameraView>();
+                ChangeCameraView change = Make(name, true).AddComponent<ChangeCameraView>();
+                change.SurgeonA = views[0];
+                change.SurgeonD = views[1];
+                change.Patient = views[2];
+                change.SelectCase = stat.SelectCaseTypeUI;
             }
             GameObject.Find("Patient").AddComponent<CheckPatient>();
             Make("ThirdPersonController", true).AddComponent<Collider>();
@@ -160,6 +168,8 @@ namespace Example
             stat.CaseScore.text = "0";
             stat.CaseTime.text = "00:00";
             stat.OAASText.text = "OAAS: 5";
+            // The clipboard is laid out for the landscape screen.
+            stat.ClipBoard.transform.position = new Vector3(1000, 600, 0);
             cases.QuickTutorialAudio.GetComponent<AudioSource>().clip = AudioClip.Create("QuickTutorial", 150 * 1000, 1, 1000, false);
             stat.GiveDrugAudio.clip = AudioClip.Create("GiveDrug", 3 * 1000, 1, 1000, false);
             VideoPlayer video = stat.videoPlayer.GetComponent<VideoPlayer>();
