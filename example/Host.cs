@@ -154,6 +154,13 @@ namespace Example
                     break;
                 case "scroll":
                     Input.SetAxis("Mouse ScrollWheel", Number(words[1]));
+                    // Over a scroll view the wheel also scrolls it, as the engine's event system does.
+                    ScrollRect view = words.Length > 2 ? Scene.Named(words[2]).GetComponent<ScrollRect>() : null;
+                    if (view != null)
+                    {
+                        view.verticalNormalizedPosition = Mathf.Clamp(view.verticalNormalizedPosition + Number(words[1]), 0f, 1f);
+                        view.onValueChanged.Invoke(new Vector2(0, view.verticalNormalizedPosition));
+                    }
                     break;
                 case "key":
                     Input.SetKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true), words[2] == "down");
