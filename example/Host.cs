@@ -113,7 +113,7 @@ namespace Example
                 case "get":
                     return Get(target, words[2]);
                 case "click":
-                    if (target.GetComponent<Dropdown>() && target.GetComponents<MonoBehaviour>().Length == 0)
+                    if (target.GetComponents<Dropdown>().Length > 0 && target.GetComponents<MonoBehaviour>().Length == 0)
                     {
                         Scene.ToggleList(target);
                         break;
