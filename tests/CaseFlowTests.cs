@@ -97,9 +97,7 @@ namespace Tests
             Assert.DoesNotContain("(C)", LoadCategory(2)[1]);
         }
 
-        // The purchase path reaches the store only with issue 6's mend (VerifyEmailAvailable starting checkProduct
-        // when no enrollment key was approved); until that is merged the paid account cannot be had.
-        [Fact(Skip = "needs issue 6: Purchaser.VerifyEmailAvailable starting checkProduct")]
+        [Fact]
         public void PaidPartHidesTheOtherPartsCaseAndKeepsItsCategory()
         {
             // The Case10 part's case, saved by an earlier session of this course.
