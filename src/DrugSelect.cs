@@ -301,7 +301,7 @@ public class DrugSelect : MonoBehaviour
 	{
 		statScript.disablezoom = false;
 		print("Accept Drug");
-		if(drugindex > 0)
+		if(drugindex >= 0)
 			{
 			print("Drug ID & DropDown Value"+ drugindex+ " : "+DrugDropDown.GetComponent<Dropdown>().value);
 			if (DrugDropDown.GetComponent<Dropdown>().value > 0)
