@@ -17,11 +17,8 @@ public class StartMonitor : MonoBehaviour {
     
     }
 
-    /// <summary>
-    /// Clicks on the monitor are deliberately ignored; the script only looks up the stat holder.
-    /// </summary>
     void OnMouseDown() {
-
+        statScript.HideMonitorUI(true);
     }
 
 }
