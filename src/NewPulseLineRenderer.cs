@@ -451,11 +451,15 @@ public class NewPulseLineRenderer : MonoBehaviour
                         }
                         else
                         {
+                            previousTime = previousTime + (float)timeStep;
+                            timeSamples.Add(previousTime);
                             valuesTable.Add(0f);
                         }
                     }
                     else if ((LineNumber == 3))
                     {
+                        previousTime = previousTime + (float)timeStep;
+                        timeSamples.Add(previousTime);
                         valuesTable.Add(0f);
                     }
                 }
