@@ -167,7 +167,6 @@ namespace Example
                 "Dental and Oral Surgery", "Gastroenterology" });
             stat.CaseScore.text = "0";
             stat.CaseTime.text = "00:00";
-            stat.OAASText.text = "OAAS: 5";
             // The clipboard is laid out for the landscape screen.
             stat.ClipBoard.transform.position = new Vector3(1000, 600, 0);
             cases.QuickTutorialAudio.GetComponent<AudioSource>().clip = AudioClip.Create("QuickTutorial", 150 * 1000, 1, 1000, false);

@@ -500,6 +500,7 @@ public partial class StatHolderScript : MonoBehaviour {
   void KeepError(string condition, string stackTrace, LogType type){
     if(type == LogType.Error || type == LogType.Exception){
       errormsg = errormsg + condition + "\n" + stackTrace + "\n";
+      ErrorButton.SetActive(true);
     }
   }
   
@@ -555,15 +556,17 @@ public partial class StatHolderScript : MonoBehaviour {
   }
   
   /// <summary>
-  /// CaseInfoSel is "title|intro|learning|preEval|debrief|ID|model". The run starts over in state 1 and
-  /// the states come from the service before the briefing shows the patient tab.
+  /// CaseInfoSel is "title|intro|learning|preEval|debrief|ID|model". A case just accepted starts over in
+  /// state 1 and the states come from the service before the briefing shows the patient tab; otherwise the
+  /// briefing shows the patient tab with the run as it is.
   /// </summary>
   public void LoadCaseInfo(){
     string[] CaseInfoRow = CaseInfoSel.Split('|');
-    // No case chosen yet: the briefing opens as it is.
-    if(CaseInfoRow.Length < 7){
+    if(!CaseStartedNow || CaseInfoRow.Length < 7){
+      caseScript.ViewPatient("Patient");
       return;
     }
+    CaseStartedNow = false;
     CaseLearningObj = CaseInfoRow[2];
     CasePreEval = CaseInfoRow[3];
     CaseID = CaseInfoRow[5];
@@ -599,6 +602,9 @@ public partial class StatHolderScript : MonoBehaviour {
         ObstructedFlag, ProcedureDoneFlag, SedatedFlag, SputumAmount, SkinMsg, LOSmsg, MonitorMsg, OperatorMsg, DoAssessScore, DoCprScore,
         DidCallHelpScore, DidPreEvalScore, FinalState, StateBadDrugs};
       string[] states = www.text.Split('{');
+      foreach(string[] column in columns){
+        Array.Clear(column, 0, column.Length);
+      }
       // Record k is state k+1.
       for(int k = 0; k < states.Length && k + 1 < StateName.Length; k++){
         string[] fields = states[k].Split('|');
@@ -606,6 +612,7 @@ public partial class StatHolderScript : MonoBehaviour {
           columns[c][k + 1] = fields[c];
         }
       }
+      UpdateEyeOpen();
       caseScript.ViewPatient("Patient");
     }else if(RetryConectionnum < 5){
       yield return new WaitForSeconds(2.5f);
@@ -636,6 +643,7 @@ public partial class StatHolderScript : MonoBehaviour {
       }
     }
     CaseLog = CaseLog + "\n" + CaseTime.text + " " + RecordMsg[state] + "\n";
+    OAASText.text = "OAAS: " + LOSmsg[state];
     UpdateEyeOpen();
   }
   
@@ -797,6 +805,7 @@ public partial class StatHolderScript : MonoBehaviour {
       func = "registerUser";
       form.AddField("first", Base64Encode(RegFirstName.GetComponent<TMP_InputField>().text));
       form.AddField("last", Base64Encode(RegLastName.GetComponent<TMP_InputField>().text));
+      form.AddField("proinfo", Base64Encode(proinfo));
     }
     form.AddField("enrollkey", Base64Encode(EnrollmentKey.GetComponent<TMP_InputField>().text));
     using (UnityWebRequest www = AccountRequest(func, form)){
@@ -829,6 +838,8 @@ public partial class StatHolderScript : MonoBehaviour {
   
   public void QuitGame(bool quit){
     userID = "";
+    apptype = "";
+    proinfo = "";
     LoginUI.SetActive(true);
     if(quit){
       Application.Quit();

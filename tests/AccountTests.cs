@@ -126,6 +126,15 @@ namespace Tests
             Assert.False(stat.DemoSim);
             Assert.Equal("1002", stat.userID);
             Assert.True(purchaser.PurchaseFormOK.activeSelf);
+
+            // Log-out ends the paid state; the service registered the account with its product, so its login answers Pro.
+            Run("call GameScript StatHolderScript.QuitGame False");
+            Assert.True(stat.DemoSim);
+            Assert.Equal("", stat.proinfo);
+            string password = ServiceFile("users.txt").Split("1002|new@example.com|")[1].Split('|')[0];
+            Run("type EmailAddress new@example.com", "type Password " + password, "call GameScript StatHolderScript.Login", "wait 0.1");
+            Assert.Equal("1002", stat.userID);
+            Assert.False(stat.DemoSim);
         }
 
         [Fact]
@@ -147,7 +156,7 @@ namespace Tests
             LogIn();
             // A call of a method the script lacks is logged as an error.
             Run("call GameScript StatHolderScript.NoSuchMethod");
-            stat.ErrorButton.SetActive(true);
+            Assert.True(stat.ErrorButton.activeSelf);
             Run("call GameScript StatHolderScript.ReportError", "wait 0.1");
             Assert.StartsWith("Error Has Been Sent.", TextArea);
             Assert.False(stat.ErrorButton.activeSelf);

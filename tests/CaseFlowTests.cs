@@ -158,6 +158,28 @@ namespace Tests
             Assert.True(stat.NitrousGroup.activeSelf);
             Assert.Equal("Nasal Mask", stat.NasalText.text);
             Assert.Equal("INITIAL", stat.StateName[stat.CurrentState]);
+            Assert.Equal("OAAS: The patient is awake and anxious.", stat.OAASText.text);
+
+            // The chart opened mid-case shows the patient as the run stands; it does not start the case over.
+            Run("call SedationCaseSelect SedationCaseSelect.ViewEvaluation Evaluation", "click WhiteBoard", "wait 0.1");
+            Assert.True(Named("CaseInfoMenu").activeSelf);
+            Assert.Equal("100", stat.CaseScore.text);
+            Assert.Equal("00:02", stat.CaseTime.text);
+            Assert.Equal("INITIAL", stat.StateName[stat.CurrentState]);
+        }
+
+        [Fact]
+        public void EachCaseGetsItsOwnStatesAndTheNewPatientsEyesFollowStateOne()
+        {
+            StartCase(2);
+            Run("call GameScript StatHolderScript.StartTransition SED2");
+            Assert.Equal("Midazolam,Fentanyl", stat.StateBadDrugs[6]);
+
+            AcceptCase(1);
+            Assert.Equal(new[] { "START", "INITIAL", "IVACCESS", "PREO2", "SED1", null }, stat.StateName[1..7]);
+            Assert.Equal("Naloxone", stat.StateBadDrugs[2]);
+            Assert.Null(stat.StateBadDrugs[6]);
+            Assert.Equal("EyesOpen", Script<Animator>("Male1").triggers[^1]);
         }
 
         [Fact]
@@ -291,7 +313,7 @@ namespace Tests
             Assert.Equal(stat.CaseLog, Text("CaseDetailText"));
 
             Run("call SedationCaseSelect SedationCaseSelect.ViewPatient Patient");
-            Assert.StartsWith("The patient is awake and anxious.", Text("CaseDetailText"));
+            Assert.StartsWith("The patient is awake and a little anxious.", Text("CaseDetailText"));
             Assert.Contains("The ECG monitor has not been started for this case.", Text("CaseDetailText"));
             Assert.False(stat.SaveLogButton.activeSelf);
 

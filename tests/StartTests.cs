@@ -15,6 +15,9 @@ namespace Tests
             Run("click WhiteBoard");
             Assert.True(Named("CaseInfoMenu").activeSelf);
             Assert.False(stat.GameUI.activeSelf);
+            // Before any case the briefing shows the patient tab, so it can be closed.
+            Run("call SedationCaseSelect SedationCaseSelect.CloseCaseInfo Start");
+            Assert.Equal("Continue", stat.StartButtonText.text);
         }
     }
 }

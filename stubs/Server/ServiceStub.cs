@@ -1,5 +1,5 @@
 // Stand-in for the project's web service: answers the scripts' getFunc requests from the text files in data/.
-// Data: '#' lines are comments, fields '|'-separated; key.txt key; cases.txt category|title|intro|learning|preEval|debrief|ID|model; states.txt the 37 state fields (one state a line, shared by every case); drugs.txt id|name|description|details; info.txt name|text; users.txt uid|email|password|apptype|courseID|enablesimulator|SelectedCaseSim|completed|first|last; enrollkeys.txt key|courseID; errors.log written.
+// Data: '#' lines are comments, fields '|'-separated; key.txt key; cases.txt category|title|intro|learning|preEval|debrief|ID|model; states.txt caseID then the 37 state fields (one state a line, each case's in order); drugs.txt id|name|description|details; info.txt name|text; users.txt uid|email|password|apptype|courseID|enablesimulator|SelectedCaseSim|completed|first|last; enrollkeys.txt key|courseID; errors.log written.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -15,8 +15,7 @@ namespace SedationService
     {
         const string UsersHeader = "# Stand-in for the project's web service: users, one a line: uid|email|password|apptype|courseID|enablesimulator|SelectedCaseSim|completed|first|last";
         readonly string dir;
-        readonly List<string[]> cases, drugs, users, enrollKeys;
-        readonly List<string> states;
+        readonly List<string[]> cases, states, drugs, users, enrollKeys;
         readonly Dictionary<string, string> info = new Dictionary<string, string>();
         readonly object gate = new object();
         HttpListener listener;
@@ -28,7 +27,7 @@ namespace SedationService
             dir = dataDir;
             Key = Lines("key.txt")[0];
             cases = Rows("cases.txt");
-            states = Lines("states.txt");
+            states = Rows("states.txt");
             drugs = Rows("drugs.txt");
             users = Rows("users.txt");
             enrollKeys = Rows("enrollkeys.txt");
@@ -123,7 +122,7 @@ namespace SedationService
                 case "GetCaseInfo":
                     return string.Join("{", cases.Where(c => c[0] == Get(q, "caseType")).Select(c => string.Join("|", c.Skip(1))));
                 case "GetCaseStates":
-                    return cases.Any(c => c[6] == Get(q, "caseID")) ? string.Join("{", states) : "";
+                    return string.Join("{", states.Where(s => s[0] == Get(q, "caseID")).Select(s => string.Join("|", s.Skip(1))));
                 case "GetSedationInfo":
                     return info.TryGetValue(Get(q, "name"), out string text) ? text : "";
                 case "GetDrugs":
@@ -153,7 +152,7 @@ namespace SedationService
                     {
                         string uid = (users.Select(u => int.Parse(u[0])).DefaultIfEmpty(1000).Max() + 1).ToString();
                         string pw = RandomNumberGenerator.GetString("abcdefghjkmnpqrstuvwxyz23456789", 10);
-                        users.Add(new[] { uid, email, pw, "Demo", Course(Get(f, "enrollkey")) ?? "", "1", "Case9", "",
+                        users.Add(new[] { uid, email, pw, Get(f, "proinfo") != "" ? "Pro" : "Demo", Course(Get(f, "enrollkey")) ?? "", "1", "Case9", "",
                             Get(f, "first").Replace("|", " "), Get(f, "last").Replace("|", " ") });
                         SaveUsers();
                         Console.WriteLine("registered " + email + " password " + pw);
