@@ -4,6 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
@@ -23,6 +24,7 @@ namespace Example
         public StatHolderScript Stat;
         public ServiceStub Service;
         public string Url;
+        string ServiceData;
 
         /// <summary>
         /// Settings: --url (without it the service stand-in starts here on a free loopback port with a copy of
@@ -39,9 +41,9 @@ namespace Example
             settings.TryGetValue("key", out key);
             if (!settings.TryGetValue("url", out Url))
             {
-                string data = Path.Combine(Path.GetTempPath(), "sedsim-service-" + Guid.NewGuid().ToString("N"));
-                CopyFolder(Path.Combine(AppContext.BaseDirectory, "data"), data);
-                Service = new ServiceStub(data);
+                ServiceData = Path.Combine(Path.GetTempPath(), "sedsim-service-" + Guid.NewGuid().ToString("N"));
+                CopyFolder(Path.Combine(AppContext.BaseDirectory, "data"), ServiceData);
+                Service = new ServiceStub(ServiceData);
                 TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
                 probe.Start();
                 int port = ((IPEndPoint)probe.LocalEndpoint).Port;
@@ -70,6 +72,8 @@ namespace Example
             if (Service != null)
             {
                 Service.Stop();
+                // The service's data copy goes with the start.
+                Directory.Delete(ServiceData, true);
             }
         }
 
@@ -101,17 +105,20 @@ namespace Example
                 return "";
             }
             string rest = string.Join(" ", words, Math.Min(2, words.Length), Math.Max(0, words.Length - 2));
-            GameObject target = words.Length > 1 ? Scene.Named(words[1]) : null;
+            // For show and the mouse commands the name is the rest of the line, for get all but its last word, so it may hold spaces.
+            string name = Array.IndexOf(new[] { "show", "click", "down", "drag", "up" }, command) >= 0 ? string.Join(" ", words, 1, words.Length - 1)
+                : command == "get" ? string.Join(" ", words, 1, Math.Max(0, words.Length - 2)) : words.Length > 1 ? words[1] : "";
+            GameObject target = Scene.Named(name);
             if (target == null && Array.IndexOf(new[] { "mouse", "scroll", "key", "pinch", "overui" }, command) < 0)
             {
-                return "no object named " + (words.Length > 1 ? words[1] : "");
+                return "no object named " + name;
             }
             switch (command)
             {
                 case "show":
                     return Show(target);
                 case "get":
-                    return Get(target, words[2]);
+                    return Get(target, words[words.Length - 1]);
                 case "click":
                     if (target.GetComponents<Dropdown>().Length > 0 && target.GetComponents<MonoBehaviour>().Length == 0)
                     {
@@ -120,7 +127,7 @@ namespace Example
                     }
                     if (!Send(target, "OnMouseDown"))
                     {
-                        return words[1] + " is not active";
+                        return name + " is not active";
                     }
                     Send(target, "OnMouseUp");
                     break;
@@ -130,11 +137,11 @@ namespace Example
                     string message = command == "down" ? "OnMouseDown" : command == "drag" ? "OnMouseDrag" : "OnMouseUp";
                     if (!Send(target, message))
                     {
-                        return words[1] + " is not active";
+                        return name + " is not active";
                     }
                     break;
                 case "call":
-                    Call(target, words[2], words.Length > 3 ? string.Join(" ", words, 3, words.Length - 3) : null);
+                    Call(target, words[2], words.Skip(3).ToArray());
                     break;
                 case "select":
                     target.GetComponent<Dropdown>().value = int.Parse(words[2]);
@@ -197,8 +204,8 @@ namespace Example
             return true;
         }
 
-        // A button or control event: Script.Method with an optional argument of the method's type.
-        static void Call(GameObject target, string scriptMethod, string arg)
+        // A button or control event: Script.Method with its arguments, each converted to its parameter's type.
+        static void Call(GameObject target, string scriptMethod, string[] args)
         {
             string[] parts = scriptMethod.Split('.');
             foreach (MonoBehaviour script in target.GetComponents<MonoBehaviour>())
@@ -210,11 +217,11 @@ namespace Example
                 foreach (MethodInfo method in script.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance))
                 {
                     ParameterInfo[] parameters = method.GetParameters();
-                    if (method.Name != parts[1] || parameters.Length != (arg == null ? 0 : 1))
+                    if (method.Name != parts[1] || parameters.Length != args.Length)
                     {
                         continue;
                     }
-                    object[] values = arg == null ? new object[0] : new[] { Convert.ChangeType(arg, parameters[0].ParameterType, CultureInfo.InvariantCulture) };
+                    object[] values = args.Select((arg, n) => Convert.ChangeType(arg, parameters[n].ParameterType, CultureInfo.InvariantCulture)).ToArray();
                     try
                     {
                         object result = method.Invoke(script, values);
@@ -254,22 +261,37 @@ namespace Example
             foreach (Camera camera in target.GetComponents<Camera>()) shown.Append(" fieldOfView=" + camera.fieldOfView);
             foreach (VideoPlayer video in target.GetComponents<VideoPlayer>()) shown.Append(" video time=" + video.time.ToString("0.##") + " playing=" + video.isPlaying);
             foreach (AudioSource audio in target.GetComponents<AudioSource>()) shown.Append(" audio time=" + audio.time.ToString("0.##") + " playing=" + audio.isPlaying);
+            foreach (Renderer renderer in target.GetComponents<Renderer>())
+            {
+                if (renderer.sharedMaterial != null) shown.Append(" renderQueue=" + renderer.sharedMaterial.renderQueue + " floats=[" + string.Join(", ", renderer.sharedMaterial.FloatsSet) + "]");
+            }
             Vector3 position = target.transform.position;
             shown.Append(" position=(" + position.x.ToString("0.##") + ", " + position.y.ToString("0.##") + ", " + position.z.ToString("0.##") + ")");
+            shown.Append(" rotation=" + target.transform.rotation + " scale=" + target.transform.localScale);
             return shown.ToString();
         }
 
+        // Type.member[.member...]: a public field or property of a component whose type (or a base type) has that name.
         static string Get(GameObject target, string scriptField)
         {
             string[] parts = scriptField.Split('.');
-            foreach (MonoBehaviour script in target.GetComponents<MonoBehaviour>())
+            foreach (Component component in target.GetComponents<Component>())
             {
-                if (script.GetType().Name != parts[0])
+                Type type = component.GetType();
+                while (type != null && type.Name != parts[0])
+                {
+                    type = type.BaseType;
+                }
+                if (type == null)
                 {
                     continue;
                 }
-                MemberInfo[] members = script.GetType().GetMember(parts[1], BindingFlags.Public | BindingFlags.Instance);
-                object value = members.Length == 0 ? null : members[0] is FieldInfo ? ((FieldInfo)members[0]).GetValue(script) : ((PropertyInfo)members[0]).GetValue(script);
+                object value = component;
+                foreach (string part in parts.Skip(1))
+                {
+                    MemberInfo[] members = value == null ? new MemberInfo[0] : value.GetType().GetMember(part, BindingFlags.Public | BindingFlags.Instance);
+                    value = members.Length == 0 ? null : members[0] is FieldInfo ? ((FieldInfo)members[0]).GetValue(value) : ((PropertyInfo)members[0]).GetValue(value);
+                }
                 if (value is IEnumerable && !(value is string))
                 {
                     List<string> items = new List<string>();

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine's audio, video, animation, camera, rendering and physics components (not the engine): only what the project's scripts use.
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -49,7 +50,7 @@ namespace UnityEngine
 
     public class Shader : Object
     {
-        static readonly Dictionary<string, int> ids = new Dictionary<string, int>();
+        internal static readonly Dictionary<string, int> ids = new Dictionary<string, int>();
         public static Shader Find(string name) => new Shader { name = name };
         public static int PropertyToID(string name)
         {
@@ -71,6 +72,11 @@ namespace UnityEngine
         public void SetFloat(string name, float value) => SetFloat(Shader.PropertyToID(name), value);
         public float GetFloat(int nameID) => floats.TryGetValue(nameID, out var v) ? v : 0f;
         public float GetFloat(string name) => GetFloat(Shader.PropertyToID(name));
+        // The floats set on the material, as name=value (for the host's show command; not the engine's API).
+        public IEnumerable<string> FloatsSet
+        {
+            get { lock (Shader.ids) return Shader.ids.Where(p => floats.ContainsKey(p.Value)).Select(p => p.Key + "=" + floats[p.Value]).ToList(); }
+        }
     }
 
     public class Renderer : Component
