@@ -82,8 +82,7 @@ namespace Example
             GameObject uiCamera = Make("uiCamera", true);
             uiCamera.transform.position = new Vector3(1100, 600, -100);
             uiCamera.AddComponent<Camera>();
-            DavidZoomInOut zoom = uiCamera.AddComponent<DavidZoomInOut>();
-            zoom.zoomOutMin = 10;
+            uiCamera.AddComponent<DavidZoomInOut>();
 
             // Monitor traces, each scaled so that its values fit.
             stat.MonitorUI = Make("MonitorUI", true);

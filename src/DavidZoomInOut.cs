@@ -9,8 +9,8 @@ public class DavidZoomInOut : MonoBehaviour
     /// zoomOutMin is the narrowest field of view (most zoomed in), zoomOutMax the widest; zoom
     /// clamps between them.
     /// </summary>
-    public float zoomOutMin = 74;
-    public float zoomOutMax = 20;
+    public float zoomOutMin = 20;
+    public float zoomOutMax = 74;
     public float incspeed = 5;
     public Vector3 defaultUiCamerpos;
     public float dragSpeed = 2;
@@ -75,7 +75,7 @@ public class DavidZoomInOut : MonoBehaviour
     void LateUpdate()
     {
         // Edge panning runs only when zoomed in more than 4 degrees past zoomOutMax; with the
-        // default 20 that means below 16.
+        // default 74 that means below 70.
         if(GetComponent<Camera>().fieldOfView < zoomOutMax - 4)
         {
             if (!statScript.GameUI.activeSelf && Input.touchCount != 2)
@@ -139,7 +139,7 @@ public class DavidZoomInOut : MonoBehaviour
                     Vector3 buffery = new Vector3(0, -pos2.y * dragSpeed, 0);
                     if (buffery.y > 0)
                     {
-                        if (transform.position.y < outerBottom)
+                        if (transform.position.y < outerTop)
                         {
                             transform.Translate(buffery, Space.World);
                             // This return skips only the rest of this frame after moving up.
@@ -149,9 +149,9 @@ public class DavidZoomInOut : MonoBehaviour
                     }
                     else if (buffery.y < 0)
                     {
-                        // Downward movement is allowed only above outerTop, while upward movement
-                        // is allowed only below outerBottom.
-                        if (transform.position.y > outerTop)
+                        // Downward movement is allowed only above outerBottom, while upward
+                        // movement is allowed only below outerTop.
+                        if (transform.position.y > outerBottom)
                         {
                             transform.Translate(buffery, Space.World);
                         }

@@ -368,7 +368,7 @@ public class DrugSelect : MonoBehaviour
                             statScript.CaseLog = statScript.CaseLog + "\n" + statScript.CaseTime.GetComponent<Text>().text + " " + DrugName+" (**Bad Drug Given **)" + DrugName+" (-100 points)\n";
                         }
                         else{
-                            if (statScript.drugscore == false)
+                            if (statScript.drugscore == false && Array.FindIndex(statScript.BadDrugRow, bad => bad.ToLower() == testbaddrug) < 0)
                             {
                                 int CaseScore = int.Parse(statScript.CaseScore.GetComponent<Text>().text);
                                 statScript.CaseScore.GetComponent<Text>().text = (CaseScore + 100).ToString();
@@ -469,7 +469,7 @@ if (DrugAmount > 0){
 							case "DrugEffect.bp":
 							userDeltaMAP += calc;
 							break;
-							case " DrugEffect.mic":
+							case "DrugEffect.mic":
 							userDeltaMIC += calc;
                             break;
 					}
@@ -564,7 +564,7 @@ if (DrugAmount > 0){
 				{
 				DrugInfoText.text = "Error returning data. Retry in 3 seconds...";
 				yield return new WaitForSeconds(2.5f);
-				StartCoroutine(WaitForRequestGetDrugNames(www));
+				StartCoroutine(WaitForRequestGetDrugNames(new WWW(www.url)));
 				}
 				else{
 				RetryConectionnum = 0;
@@ -578,7 +578,7 @@ if (DrugAmount > 0){
 			{
 			DrugInfoText.text = "Error Connecting to the server. Retry in 3 seconds...";
 			yield return new WaitForSeconds(2.5f);
-			StartCoroutine(WaitForRequestGetDrugNames(www));
+			StartCoroutine(WaitForRequestGetDrugNames(new WWW(www.url)));
 			}
 			else
 				{
@@ -631,7 +631,7 @@ if (DrugAmount > 0){
 				{
 				DrugInfoText.text = "Error returning data. Retry in 3 seconds...";
 				yield return new WaitForSeconds(2.5f);
-				StartCoroutine(WaitForRequestDrugData(www));
+				StartCoroutine(WaitForRequestDrugData(new WWW(www.url)));
 				}
 				else{
 				RetryConectionnum = 0;
@@ -645,7 +645,7 @@ if (DrugAmount > 0){
 			{
 			DrugInfoText.text = "Error returning data. Retry in 3 seconds...";
 			yield return new WaitForSeconds(2.5f);
-			StartCoroutine(WaitForRequestDrugData(www));
+			StartCoroutine(WaitForRequestDrugData(new WWW(www.url)));
 			}
 			else{
 			RetryConectionnum = 0;
@@ -725,7 +725,7 @@ if (DrugAmount > 0){
 				{
 				DrugInfoText.text = "Error returning data. Retry in 3 seconds...";
 				yield return new WaitForSeconds(2.5f);
-				StartCoroutine(WaitForRequest(www));
+				StartCoroutine(WaitForRequest(new WWW(www.url)));
 				}
 				else{
 				RetryConectionnum = 0;
@@ -739,7 +739,7 @@ if (DrugAmount > 0){
 			{
 			DrugInfoText.text = "Error connecting to the server. Retry in 3 seconds...";
 			yield return new WaitForSeconds(2.5f);
-			StartCoroutine(WaitForRequest(www));
+			StartCoroutine(WaitForRequest(new WWW(www.url)));
 			}
 			else{
 			RetryConectionnum = 0;

@@ -6,7 +6,6 @@ using UnityEngine;
 public class KeepOnScreen : MonoBehaviour
 {
     // Start is called before the first frame update
-    [ContextMenu("Test")]
     void Start()
     {
   
@@ -16,6 +15,7 @@ public class KeepOnScreen : MonoBehaviour
     /// Pivot and both anchors are set to (1,1), so an anchored position of zero puts the top-right
     /// corner exactly on the parent's corner.
     /// </summary>
+    [ContextMenu("Test")]
     void Test()
     {
 

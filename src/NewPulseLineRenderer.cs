@@ -147,9 +147,8 @@ public class NewPulseLineRenderer : MonoBehaviour
                     previousTime = previousTime + (float)timeStep;
                     timeSamples.Add(previousTime);
                     int tempcpr = 0; //per beat cpr value
-                    // CPR and zap counters live on the shared script, so every line instance
-                    // advances them, once per sample, and they move faster when more traces are
-                    // active.
+                    // CPR and zap counters live on the shared script; only lead V (line 0) moves
+                    // them on, once per sample, and the other traces read them.
                     if (statScript.simHemoCprCount > 0)
                     {
                         if (statScript.simHemoCprCount < 60)
@@ -171,7 +170,7 @@ public class NewPulseLineRenderer : MonoBehaviour
                         {
                             tempcpr = 0;
                         }
-                        statScript.simHemoCprCount = statScript.simHemoCprCount + 1;
+                        if (LineNumber == 0) statScript.simHemoCprCount = statScript.simHemoCprCount + 1;
                         if (statScript.simHemoCprCount == 240)
                         {
                             // The counter wraps to 1, not 0, so CPR keeps cycling until something
@@ -219,7 +218,7 @@ public class NewPulseLineRenderer : MonoBehaviour
                             // to 0 after 140.
                             tempcov = -statScript.zapHt[statScript.simHemoZapCount - 69];
                         }
-                        statScript.simHemoZapCount = statScript.simHemoZapCount + 1;
+                        if (LineNumber == 0) statScript.simHemoZapCount = statScript.simHemoZapCount + 1;
                         if (statScript.simHemoZapCount == 141)
                         {
                             statScript.simHemoZapCount = 0;
@@ -332,8 +331,7 @@ public class NewPulseLineRenderer : MonoBehaviour
 
                         if ((statScript.OxygenNasalCheckBox.GetComponent<Toggle>().isOn == true) || (statScript.OxygenMaskCheckBox.GetComponent<Toggle>().isOn == true) || (statScript.OxygenBagMaskCheckBox.GetComponent<Toggle>().isOn == true))
                         {
-                            // With an empty RespPointCount, no sample or time is added, so the
-                            // line does not move forward at all.
+                            // With an empty RespPointCount, the line scrolls flat.
                             if (statScript.RespPointCount.Count > 0)
                             {
                                 previousTime = previousTime + (float)timeStep;
@@ -363,7 +361,7 @@ public class NewPulseLineRenderer : MonoBehaviour
                                         {
                                             tempcpr = 0;
                                         }
-                                        statScript.simHemoCprCount = statScript.simHemoCprCount + 1;
+                                        if (LineNumber == 0) statScript.simHemoCprCount = statScript.simHemoCprCount + 1;
                                         if (statScript.simHemoCprCount == 240)
                                         {
                                             statScript.simHemoCprCount = 1;
@@ -374,8 +372,8 @@ public class NewPulseLineRenderer : MonoBehaviour
                                     int tempcov = 0; //per beat cov value
                                     if (statScript.simHemoZapCount > 0)
                                     {
-                                        // The CO2 line also moves the shared CPR and zap counters,
-                                        // but it never reads tempcpr or tempcov.
+                                        // The CO2 line never reads tempcpr or tempcov, and leaves
+                                        // moving the counters on to lead V.
                                         statScript.simHemoCprCount = 0;
                                         if (statScript.simHemoZapCount < 20)
                                         {
@@ -405,7 +403,7 @@ public class NewPulseLineRenderer : MonoBehaviour
                                         {
                                             tempcov = -statScript.zapHt[statScript.simHemoZapCount - 69];
                                         }
-                                        statScript.simHemoZapCount = statScript.simHemoZapCount + 1;
+                                        if (LineNumber == 0) statScript.simHemoZapCount = statScript.simHemoZapCount + 1;
                                         if (statScript.simHemoZapCount == 141)
                                         {
                                             statScript.simHemoZapCount = 0;
@@ -440,13 +438,18 @@ public class NewPulseLineRenderer : MonoBehaviour
                                 }
                                 else
                                 {
-                                    // The held sample uses simCo21, the value from before the
-                                    // latest update, so the trace lags by one update.
-                                    var realco21 = Math.Abs(simCo21);
+                                    // The held sample repeats the latest value, simCo22.
+                                    var realco21 = Math.Abs(simCo22);
                                     valuesTable.Add((float)realco21);
 
                                     simRespCount = simRespCount + 1;
                                 }
+                            }
+                            else
+                            {
+                                previousTime = previousTime + (float)timeStep;
+                                timeSamples.Add(previousTime);
+                                valuesTable.Add(0f);
                             }
                         }
                         else

@@ -1416,6 +1416,8 @@ public class SedationCaseSelect : MonoBehaviour
 		CaseLogButtonImage.GetComponent<Image>().color = new Color32(8,152,149, 255);
 		Transform AboutButtonImage = AboutButton.transform.Find("Image");
 		AboutButtonImage.GetComponent<Image>().color = new Color32(11,78,157, 255);
+		AboutButtonImage = AboutButtonNew.transform.Find("Image");
+		AboutButtonImage.GetComponent<Image>().color = new Color32(11,78,157, 255);
 		
 	}
 	
@@ -1509,7 +1511,7 @@ public class SedationCaseSelect : MonoBehaviour
 		CaseInfoText.GetComponent<TMP_Text>().text = statScript.CasePreEval;
 		
 		//Score bonus for reviewing case evaluation
-		if (statScript.timer > 0){
+		if (statScript.timer > 0 && !playtutorial){
 			statScript.CaseLog = statScript.CaseLog+"\n"+statScript.CaseTime.text+" Reviewed the pre-procedure evaluation.\n";
 			statScript.CaseLog = statScript.CaseLog+"Current State:"+statScript.CurrentState.ToString()+" : "+statScript.StateName[statScript.CurrentState]+"\n";
 			statScript.CaseLog = statScript.CaseLog+"Current "+statScript.OAASText.text+"\n";
@@ -1601,9 +1603,9 @@ public class SedationCaseSelect : MonoBehaviour
 		
 		CaseInfoText.GetComponent<TMP_Text>().text = CaseInfoText.GetComponent<TMP_Text>().text +"\n\n"+statScript.OperatorMsg[statScript.CurrentState];
 			
-		// Once the clock is running, every assessment adds a full copy of the displayed text to
-		// the case log between separator lines. Repeated views make the log longer.
-		if (statScript.timer > 0){
+		// Once the clock is running, every assessment outside the tutorial adds a full copy of the
+		// displayed text to the case log between separator lines. Repeated views make the log longer.
+		if (statScript.timer > 0 && !playtutorial){
 			
 			statScript.CaseLog = statScript.CaseLog+"\n"+statScript.CaseTime.text+" Assessed patient.\n";
 			statScript.CaseLog = statScript.CaseLog+"Current State:"+statScript.CurrentState.ToString()+" : "+statScript.StateName[statScript.CurrentState]+"\n";
@@ -1778,7 +1780,7 @@ public class SedationCaseSelect : MonoBehaviour
 				if (RetryConectionnum < 5){
 					
 					if (statScript.GameUINew.activeSelf){
-						CaseInfoTextNew.GetComponent<TMP_Text>().text = "No Info Found. Retry in 3 seconds...";
+						AboutTextNew.GetComponent<TMP_Text>().text = "No Info Found. Retry in 3 seconds...";
 					}else{
 						CaseInfoText.GetComponent<TMP_Text>().text = "No Info Found. Retry in 3 seconds...";
 					}
@@ -1790,7 +1792,7 @@ public class SedationCaseSelect : MonoBehaviour
 					SelectCaseDropDown.SetActive(false);
 					LoadingCasesPleaseWait.text = "";
 					if (statScript.GameUINew.activeSelf){
-						CaseInfoTextNew.GetComponent<TMP_Text>().text = "No info Found..\n Please check Internet Connection...";
+						AboutTextNew.GetComponent<TMP_Text>().text = "No info Found..\n Please check Internet Connection...";
 					}else{
 						CaseInfoText.GetComponent<TMP_Text>().text = "No info Found..\n Please check Internet Connection...";
 					}
@@ -1801,7 +1803,7 @@ public class SedationCaseSelect : MonoBehaviour
 				if (RetryConectionnum < 5){
 					
 					if (statScript.GameUINew.activeSelf){
-						CaseInfoTextNew.GetComponent<TMP_Text>().text = "Error Connecting to the server. Retry in 3 seconds...";
+						AboutTextNew.GetComponent<TMP_Text>().text = "Error Connecting to the server. Retry in 3 seconds...";
 					}else{
 						CaseInfoText.GetComponent<TMP_Text>().text = "Error Connecting to the server. Retry in 3 seconds...";
 					}
@@ -1813,7 +1815,7 @@ public class SedationCaseSelect : MonoBehaviour
 					SelectCaseDropDown.SetActive(false);
 					print("WWW Error: "+www.error);
 					if (statScript.GameUINew.activeSelf){
-						CaseInfoTextNew.GetComponent<TMP_Text>().text = "There was an issue connecting to the database server online. Please verify your internet connection, or try back later. We may be doing maintenance...";
+						AboutTextNew.GetComponent<TMP_Text>().text = "There was an issue connecting to the database server online. Please verify your internet connection, or try back later. We may be doing maintenance...";
 					}else{
 						CaseInfoText.GetComponent<TMP_Text>().text = "There was an issue connecting to the database server online. Please verify your internet connection, or try back later. We may be doing maintenance...";
 					}
@@ -1848,9 +1850,8 @@ public class SedationCaseSelect : MonoBehaviour
 					char[] FileSplit = "{".ToCharArray();
 					string CasesInfo = www.text;
 					CaseInfoRow = CasesInfo.Split(FileSplit);
-					// i and CompCaseIndex count records from 1, because option 0 is "Select Case".
-					// Completed-case marking relies on record k ending up as option k. If a record
-					// is dropped, later marks shift.
+					// i counts records from 1, because option 0 is "Select Case". CompCaseIndex is
+					// the option index the record gets; a dropped record's mark is taken back.
 					int i = 1;
 					SelectCaseDropDown.GetComponent<Dropdown>().ClearOptions();
 					List<string> m_DropOptions1 = new List<string> {"Select Case"};
@@ -1925,8 +1926,9 @@ public class SedationCaseSelect : MonoBehaviour
 			}
 		
 			
+           NumLigit.RemoveAll(index => index == m_DropOptions.Count);
            i++;
-           CompCaseIndex++;
+           CompCaseIndex = m_DropOptions.Count;
         }
 				
         LoadingCasesPleaseWait.text = "";
@@ -2054,6 +2056,11 @@ public class SedationCaseSelect : MonoBehaviour
 				playtutorial = false;
 				StopTutorialScreen.SetActive(false);
 				StopTutorialScreen2.SetActive(false);
+				if (statScript.timer == 0){
+					statScript.GameUINew.SetActive(false);
+					statScript.GameUI.SetActive(false);
+					statScript.HideCaseInfoUI(true);
+				}
 		}else{
 			if (PatientCourseInfoArrow.activeSelf){
 				PatientCourseInfoArrow.SetActive(false);

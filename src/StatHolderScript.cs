@@ -66,6 +66,7 @@ public partial class StatHolderScript : MonoBehaviour {
             
             if(results.Length > 0 && results[0] == "Success"){
               print("Delete Successful");
+              QuitGame(true);
             }
           }
         }else{
@@ -80,7 +81,6 @@ public partial class StatHolderScript : MonoBehaviour {
           }
         }
       }
-      QuitGame(true);
     }
   }
   

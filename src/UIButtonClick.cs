@@ -6,7 +6,7 @@ using UnityEngine.UI;
 /// Each press handler sets DisableScrollControls and each release handler clears it. A press path
 /// without a matching release leaves scrolling disabled.
 /// </summary>
-public class UIButtonClick : MonoBehaviour {
+public class UIButtonClick : MonoBehaviour, IPointerDownHandler, IPointerUpHandler {
 
 	private StatHolderScript statScript;
    void Start () {

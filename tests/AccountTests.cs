@@ -195,8 +195,10 @@ namespace Tests
             Assert.Equal("1001", stat.userID);
             Assert.False(Application.quitRequested);
 
-            Run("type DeletePassword wrong", "call GameScript StatHolderScript.DeleteUserAccount");
+            Run("type DeletePassword wrong", "call GameScript StatHolderScript.DeleteUserAccount", "wait 0.1");
             Assert.Contains(Student, ServiceFile("users.txt"));
+            Assert.Equal("1001", stat.userID);
+            Assert.False(Application.quitRequested);
         }
     }
 

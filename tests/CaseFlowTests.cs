@@ -60,6 +60,7 @@ namespace Tests
         [Fact]
         public void DemoModeListsOnlyTheDemoCase()
         {
+            Login();
             Assert.True(stat.DemoSim);
             Assert.Equal(2, LoadCategory(2).Count);
             Assert.StartsWith("Case 1-", LoadCategory(2)[1]);
@@ -68,6 +69,10 @@ namespace Tests
             List<string> options = LoadCategory(2);
             Assert.Equal(2, options.Count);
             Assert.StartsWith("Case 2-Upper endoscopy|", options[1]);
+
+            // The completed Case 1 is not listed, and its mark does not pass to the case that is.
+            stat.DemoCatCase = "Dental and Oral Surgery-2";
+            Assert.StartsWith("Case 2-Pediatric restoration|", LoadCategory(1)[1]);
         }
 
         [Fact]
@@ -188,6 +193,13 @@ namespace Tests
             StartCase();
             host.Wait(1f);
             Assert.True(stat.GameUINew.activeSelf);
+
+            // The tutorial's own views of the chart neither log nor score.
+            string log = stat.CaseLog;
+            Run("call SedationCaseSelect SedationCaseSelect.HelpTutorial", "wait 14.5");
+            Assert.Equal("0", stat.CaseScore.text);
+            Assert.Equal(log, stat.CaseLog);
+            Run("call SedationCaseSelect SedationCaseSelect.HelpTutorial");
 
             Run("toggle ECGCheckbox on", "call SedationCaseSelect SedationCaseSelect.ViewPatient Patient");
             string patient = Text("CaseDetailTextClip");
@@ -327,7 +339,7 @@ namespace Tests
         }
     }
 
-    /// <summary>The service down: the case list's retries end in the connection message.</summary>
+    /// <summary>The service down: the case list's and About's retries end in the connection message.</summary>
     public class CaseFlowOfflineTests : CaseFlowTest
     {
         public CaseFlowOfflineTests() : base("--url", "http://127.0.0.1:9/x")
@@ -344,6 +356,12 @@ namespace Tests
             host.Wait(1f);
             Assert.StartsWith("There was an issue connecting to the database server online.", Text("CaseInfo"));
             Assert.False(Named("SelectCaseDropDown").activeSelf);
+
+            // About on the newer layout (opened here by the tutorial) tells the same in its own text.
+            Run("call SedationCaseSelect SedationCaseSelect.HelpTutorial", "wait 3.6", "call SedationCaseSelect SedationCaseSelect.GetAboutInfo");
+            Assert.Equal("Error Connecting to the server. Retry in 3 seconds...", Text("AboutTextNew"));
+            host.Wait(10.5f);
+            Assert.StartsWith("There was an issue connecting to the database server online.", Text("AboutTextNew"));
         }
     }
 }

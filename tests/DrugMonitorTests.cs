@@ -194,6 +194,18 @@ namespace Tests
         }
 
         [Fact]
+        public void ABadDrugCostsPointsWhereverItStandsInTheStatesList()
+        {
+            // Case 201's SED2 lists Midazolam,Fentanyl.
+            StartCase(2);
+            LoadDrugs();
+            Run("call GameScript StatHolderScript.StartTransition SED2", "call GameScript StatHolderScript.SetIVRate 100");
+            Assert.EndsWith("\n** Bad Drug Given ** Fentanyl", Give(3, 1));
+            Assert.Equal("-100", stat.CaseScore.text);
+            Assert.DoesNotContain("(+100 points)", stat.CaseLog);
+        }
+
+        [Fact]
         public void ADoseAfterTheBolusTimeRestartsItAndOneWithinItAddsToIt()
         {
             StartCase();
@@ -231,7 +243,7 @@ namespace Tests
             float given = stat.timer - 30;
             drugs.userDrugList.Add(new DrugSelect.UserDrugAdmin(0, 70, 70, true, given, "mg IV", 2, 1, 60, "DrugEffect.hr", 30, "hr"));
             drugs.userDrugList.Add(new DrugSelect.UserDrugAdmin(1, 70, 70, true, given, "mg IV", 5, 1, 60, "DrugEffect.bp", 30, "bp"));
-            drugs.userDrugList.Add(new DrugSelect.UserDrugAdmin(2, 70, 70, true, given, "mg IV", 1, 1, 60, " DrugEffect.mic", 30, "mic"));
+            drugs.userDrugList.Add(new DrugSelect.UserDrugAdmin(2, 70, 70, true, given, "mg IV", 1, 1, 60, "DrugEffect.mic", 30, "mic"));
             stat.GiveDrugNow = true;
             drugs.PredictDrugDeltas();
             // Each call moves a value 2% (the MIC 3%) of the way to its drugs' effect.
@@ -256,6 +268,11 @@ namespace Tests
         [Fact]
         public void TracesGoFlatWhenToggledOffOrDisconnected()
         {
+            // Before a case the CO2 line has no breaths to draw: it scrolls flat.
+            ConnectMonitor();
+            host.Wait(1.5f);
+            Assert.All(Ys("LineCO2", 50), y => Assert.Equal(-50f, y));
+
             StartCase();
             ConnectMonitor();
             host.Wait(3f);
@@ -282,11 +299,14 @@ namespace Tests
             Run("click Monitor", "toggle ECGCheckbox on", "toggle SPO2Checkbox on", "wait 0.5");
             NewPulseLineRenderer pleth = Script<NewPulseLineRenderer>("LinePleth");
 
-            // Unsynced: the -30 overlay follows at once.
-            Run("call GameScript StatHolderScript.Shock", "wait 0.2");
-            Assert.InRange(stat.simHemoZapCount, 21, 69);
+            // Unsynced: the -30 overlay follows at once; the overlay moves one step a sample, whatever the number of traces.
+            Run("call GameScript StatHolderScript.Shock", "wait 0.5");
+            int step = stat.simHemoZapCount;
+            Assert.InRange(step, 21, 69);
             Assert.Equal(Y(Math.Abs(int.Parse(stat.SpHt[pleth.o])) + 73 - 30, 0, 130), Ys("LinePleth", 1)[0], 2);
-            host.Wait(2f);
+            host.Wait(0.2f);
+            Assert.Equal(step + 10, stat.simHemoZapCount);
+            host.Wait(2.4f);
             Assert.Equal(0, stat.simHemoZapCount);
 
             // Synced, given just past an R wave: held at 20 until the point under the sync carries the R tag.

@@ -48,9 +48,9 @@ namespace Tests
         {
             Camera ui = stat.uiCamera.GetComponent<Camera>();
             Run("scroll 1");
-            Assert.Equal(15f, ui.fieldOfView);
+            Assert.Equal(69f, ui.fieldOfView);
             Run("pinch 50", "mouse 640 360 held", "mouse 1280 360 held", "wait 0.2");
-            Assert.Equal(11f, ui.fieldOfView);
+            Assert.Equal(65f, ui.fieldOfView);
             Assert.True(stat.uiCamera.transform.position.x < 1100f);
 
             Run("mouse 1280 360", "wait 0.1");
@@ -105,30 +105,32 @@ namespace Tests
         {
             Camera ui = stat.uiCamera.GetComponent<Camera>();
             Run("scroll 10", "pinch 100");
-            Assert.Equal(10f, ui.fieldOfView);
+            Assert.Equal(20f, ui.fieldOfView);
             Run("mouse 640 360 held", "mouse 1280 360 held", "wait 0.2", "mouse 640 360", "pinch -100");
-            Assert.Equal(18f, ui.fieldOfView);
+            Assert.Equal(28f, ui.fieldOfView);
             Assert.NotEqual(1100f, stat.uiCamera.transform.position.x);
             Run("scroll -10");
-            Assert.Equal(20f, ui.fieldOfView);
+            Assert.Equal(74f, ui.fieldOfView);
             Assert.Equal(new Vector3(1100, 600, -100), stat.uiCamera.transform.position);
         }
 
         [Fact]
-        public void PanningIsRefusedPastItsLimits()
+        public void PanningStopsAtItsLimits()
         {
             Transform camera = stat.uiCamera.transform;
-            // Left and up (y 600 is not below outerBottom 420): left runs until outerLeft 722, up is refused.
+            // Left and up: left runs until outerLeft 722, up until outerTop 810.
             Run("scroll 10", "mouse 640 360 held", "mouse 1280 0 held", "wait 3");
             Assert.InRange(camera.position.x, 718.5f, 722f);
-            Assert.Equal(600f, camera.position.y);
-            float left = camera.position.x;
+            Assert.InRange(camera.position.y, 810f, 813.5f);
+            Vector3 corner = camera.position;
             Run("wait 1");
-            Assert.Equal(left, camera.position.x);
-            // Right and down (y 600 is not above outerTop 810): right runs again, down is refused.
+            Assert.Equal(corner, camera.position);
+            // Right and down: both run again, down until outerBottom 420.
             Run("mouse 0 720 held", "wait 1");
-            Assert.True(camera.position.x > left);
-            Assert.Equal(600f, camera.position.y);
+            Assert.True(camera.position.x > corner.x);
+            Assert.True(camera.position.y < corner.y);
+            Run("wait 3");
+            Assert.InRange(camera.position.y, 416.5f, 420f);
         }
 
         [Fact]
