@@ -345,7 +345,7 @@ public partial class StatHolderScript : MonoBehaviour {
   public bool DisableScrollControls;
   public bool MobileOn;
   public bool disablezoom;
-  public float zoomOutMax = 20;
+  public float zoomOutMax = 74;
   public Vector3 defaultUiCamerpos;
   public float screenWidth;
   public string orientacionSystem = "";

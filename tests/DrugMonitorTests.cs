@@ -60,6 +60,8 @@ namespace Tests
             Assert.False(stat.DrugInfoMenu.activeSelf);
             Assert.True(stat.GameUI.activeSelf);
             Assert.False(stat.disablezoom);
+            // Closing the list puts the camera back to its home view, the widest field of view.
+            Assert.Contains("fieldOfView=74 position=(1100, 600, -100)", Run("show uiCamera"));
             Assert.Contains("options=[Albuterol / Midazolam / Fentanyl / Ephedrine / Naloxone]",
                 Run("call DrugSelect DrugSelect.GetDrugNames", "wait 0.02", "show DrugDropDown"));
         }
