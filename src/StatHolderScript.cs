@@ -279,7 +279,6 @@ public partial class StatHolderScript : MonoBehaviour {
   
 
   
-  // The members below are the part of the class that the other scripts and the piece above use.
   SedationCaseSelect caseScript;
   DrugSelect DrugSelect;
   

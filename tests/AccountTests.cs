@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Jobs 16–19: log in, register and buy, report an error, delete the account.</summary>
+    /// <summary>Log in, register and buy, report an error, delete the account.</summary>
     public class AccountTests : SceneTest
     {
         const string Student = "1001|student@example.com|";

@@ -38,7 +38,7 @@ namespace Tests
         }
     }
 
-    /// <summary>The case flow (jobs 2–8) on the default landscape screen, where the newer layout is used once the clock runs.</summary>
+    /// <summary>The case flow on the default landscape screen, where the newer layout is used once the clock runs.</summary>
     public class CaseFlowTests : CaseFlowTest
     {
         [Fact]

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Jobs 9-15: the drug panel, the drug effects, the monitor traces and the patient's panels.</summary>
+    /// <summary>The drug panel, the drug effects, the monitor traces and the patient's panels.</summary>
     public class DrugMonitorTests : SceneTest
     {
         DrugSelect drugs => Script<DrugSelect>("DrugSelect");

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>The scene's small scripts (jobs 20–24): TV, characters and camera, props, UI input and layout, effects.</summary>
+    /// <summary>The scene's small scripts: TV, characters and camera, props, UI input and layout, effects.</summary>
     public class SceneScriptsTests : SceneTest
     {
         [Fact]

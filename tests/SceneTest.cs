@@ -51,7 +51,7 @@ namespace Tests
         }
 
         /// <summary>
-        /// Job 1 to 5 by the commands of the start: the category, the case, accepting it, closing the briefing.
+        /// Starts a case by the commands of the start: the category, the case, accepting it, closing the briefing.
         /// </summary>
         protected void StartCase(int category = 1, int caseNumber = 1)
         {
