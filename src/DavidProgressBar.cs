@@ -18,7 +18,7 @@ public class DavidProgressBar : MonoBehaviour
             if(statScript.videoPlayer.GetComponent<VideoPlayer>().isPlaying == true){
                 // While the video plays, the collider is resized to the bar's current sizeDelta,
                 // so the clickable area keeps pace with the bar's width.
-                gameObject.GetComponent<BoxCollider>().size = (Vector3) gameObject.GetComponent<RectTransform>().sizeDelta;
+                gameObject.GetComponent<BoxCollider>().size = gameObject.GetComponent<RectTransform>().sizeDelta;
             }
         }
     }

@@ -74,7 +74,6 @@ public class NewPulseLineRenderer : MonoBehaviour
     {
         etco2PeakValue = 0f;
         simRespCount = 0;
-        simRespCount = 0;
         simRespCurrentPoint = 0;
         simRespNpoints = 0;
         simRespRate = 0;
@@ -251,7 +250,7 @@ public class NewPulseLineRenderer : MonoBehaviour
                         {
                             normval = yMin;
                         }
-                        valuesTable.Add((float)normval);
+                        valuesTable.Add(normval);
 
 
                     }
@@ -283,7 +282,7 @@ public class NewPulseLineRenderer : MonoBehaviour
                         {
                             normval = yMin;
                         }
-                        valuesTable.Add((float)normval);
+                        valuesTable.Add(normval);
                     }
                     else if ((LineNumber == 1))
                     {
@@ -303,7 +302,7 @@ public class NewPulseLineRenderer : MonoBehaviour
                         {
                             normval = yMin;
                         }
-                        valuesTable.Add((float)normval);
+                        valuesTable.Add(normval);
                     }
                     else if ((LineNumber == 2))
                     {
@@ -424,7 +423,7 @@ public class NewPulseLineRenderer : MonoBehaviour
                                     // Table value times prpEtCO2, plus 18, divided by 40, then
                                     // rounded. For example, 100 times 1 gives 118/40 = 2.95, which
                                     // rounds to 3.
-                                    simCo22 = int.Parse(System.Math.Round((double)((18f + (int.Parse(statScript.Co2Ht[q]) * statScript.prpEtCO2)) / 40f), 0).ToString());
+                                    simCo22 = int.Parse(System.Math.Round((18f + (int.Parse(statScript.Co2Ht[q]) * statScript.prpEtCO2)) / 40f, 0).ToString());
                                     var normval = (float)Math.Abs(simCo22);
                                     if (normval > yMax)
                                     {
@@ -439,8 +438,7 @@ public class NewPulseLineRenderer : MonoBehaviour
                                 else
                                 {
                                     // The held sample repeats the latest value, simCo22.
-                                    var realco21 = Math.Abs(simCo22);
-                                    valuesTable.Add((float)realco21);
+                                    valuesTable.Add(Math.Abs(simCo22));
 
                                     simRespCount = simRespCount + 1;
                                 }
@@ -515,7 +513,7 @@ public class NewPulseLineRenderer : MonoBehaviour
                 }
                 previousTime = previousTime + (float)timeStep;
                 timeSamples.Add(previousTime);
-                valuesTable.Add((float)0);
+                valuesTable.Add(0f);
             }
             if (valuesTable.Count > 0)
             {
