@@ -16,7 +16,7 @@ public class DropDownDavidFunctions : MonoBehaviour
         statScript.disablezoom = true;
         // Relies on a fixed child order: child 0, its child 0, then that child's child 1 is the
         // item template.
-        Transform dropDownList = transform.GetChild(0).GetChild(0).gameObject.transform.GetChild(1).gameObject.transform;
+        Transform dropDownList = transform.GetChild(0).GetChild(0).GetChild(1);
         GameObject dropItem = dropDownList.gameObject;
         dropItem.transform.Find("Item Checkmark").gameObject.SetActive(false);
         dropItem.transform.Find("Item Label").gameObject.SetActive(false);

@@ -268,7 +268,7 @@ public class DrugSelect : MonoBehaviour
 			}
 
 			List<string> unitStrings = new List<string>{min}; 
-			for(;DoseMin <= DoseMax;(DoseMin) = (DoseMin+float.Parse(strDose)))
+			for(;DoseMin <= DoseMax;DoseMin = DoseMin+float.Parse(strDose))
 			{
 				string temp = DoseMin.ToString();
 				if(!precisionflag){
@@ -709,7 +709,7 @@ if (DrugAmount > 0){
 				min = "0";
 				}
 				List<string> unitStrings = new List<string>{min}; 
-				for(;DoseMin <= DoseMax;(DoseMin) = (DoseMin+float.Parse(strDose)))
+				for(;DoseMin <= DoseMax;DoseMin = DoseMin+float.Parse(strDose))
 				{
 					string temp = DoseMin.ToString();
 					if(temp.IndexOf(".") > -1){

@@ -35,8 +35,6 @@ public class GameUIScript : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        var check = statScript.screenWidth;
-        var currentwidth = Screen.width;
         if (statScript.timer > 0f)
         {
             // The started flag makes the layout run once, on the first frame the timer is above

@@ -1561,10 +1561,8 @@ public class SedationCaseSelect : MonoBehaviour
 		// Builds the assessment from live state: the state's consciousness and skin text, the ECG
 		// toggle, oxygen (a device must be on and flow must be above 0), all four time-out boxes,
 		// and whether the procedure has started.
-		Vector2 anchoredPosition1 = CaseDetailInfo.transform.localPosition;
-		Vector2 anchoredPosition2 = Scroll1.GetComponent<ScrollRect>().viewport.localPosition;
-		Vector2 anchoredPosition3 = new Vector2(Scroll1.GetComponent<ScrollRect>().content.localPosition.x, usestartcaseinfoY);
-		Scroll1.GetComponent<ScrollRect>().content.localPosition = anchoredPosition3;
+		Vector2 anchoredPosition = new Vector2(Scroll1.GetComponent<ScrollRect>().content.localPosition.x, usestartcaseinfoY);
+		Scroll1.GetComponent<ScrollRect>().content.localPosition = anchoredPosition;
 				
 		CaseInfoText = CaseDetailInfo;
 		CaseInfoText.GetComponent<TMP_Text>().text = statScript.LOSmsg[statScript.CurrentState];
@@ -1768,8 +1766,7 @@ public class SedationCaseSelect : MonoBehaviour
 			if (www.text != ""){
 				RetryConectionnum = 0;
 				
-				string AboutInfo = "";
-				AboutInfo = www.text;
+				string AboutInfo = www.text;
 				
 				if (statScript.GameUINew.activeSelf){
 					AboutTextNew.GetComponent<TMP_Text>().text = AboutInfo;
@@ -1854,8 +1851,7 @@ public class SedationCaseSelect : MonoBehaviour
 					// the option index the record gets; a dropped record's mark is taken back.
 					int i = 1;
 					SelectCaseDropDown.GetComponent<Dropdown>().ClearOptions();
-					List<string> m_DropOptions1 = new List<string> {"Select Case"};
-					List<string> m_DropOptions = m_DropOptions1;	
+					List<string> m_DropOptions = new List<string> {"Select Case"};
 					
 						
 					//Mark completed Cases

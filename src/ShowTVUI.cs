@@ -5,8 +5,7 @@ public class ShowTVUI : MonoBehaviour {
     // Use this for initialization
     private StatHolderScript statScript;
     void Start () {
-        GameObject _gameScript = GameObject.Find("GameScript");
-        statScript = _gameScript.GetComponent<StatHolderScript>();
+        statScript = GameObject.Find("GameScript").GetComponent<StatHolderScript>();
     }
     
     // Update is called once per frame

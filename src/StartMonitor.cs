@@ -8,8 +8,7 @@ public class StartMonitor : MonoBehaviour {
     /// Needs an object named "GameScript" carrying StatHolderScript, or lookup fails.
     /// </summary>
     void Start () {
-        GameObject _gameScript = GameObject.Find("GameScript");
-        statScript = _gameScript.GetComponent<StatHolderScript>();
+        statScript = GameObject.Find("GameScript").GetComponent<StatHolderScript>();
     }
     
     // Update is called once per frame
