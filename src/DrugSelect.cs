@@ -520,10 +520,10 @@ if (DrugAmount > 0){
 				}
 	}
 
-	private IEnumerator WaitStartTime(float num) {
+	private IEnumerator WaitStartTime(float targetMIC) {
 		yield return new WaitForSeconds (10f);
-		statScript.pddMIC = statScript.pddMIC + 0.02f * (num - statScript.pddMIC);
-		if (num > 0)
+		statScript.pddMIC = statScript.pddMIC + 0.02f * (targetMIC - statScript.pddMIC);
+		if (targetMIC > 0)
 			print("****Add MIC **** "+statScript.pddMIC);
 	}
 

@@ -230,18 +230,18 @@ public class NewPulseLineRenderer : MonoBehaviour
                     {
                         // The sample's sign is flipped before scaling, which turns the trace
                         // upside down.
-                        var dumcheck = int.Parse(statScript.EcgV5Ht[m]);
-                        if (dumcheck > 0)
+                        var sample = int.Parse(statScript.EcgV5Ht[m]);
+                        if (sample > 0)
                         {
-                            dumcheck = -dumcheck;
+                            sample = -sample;
                         }
                         else
                         {
-                            dumcheck = Mathf.Abs(dumcheck);
+                            sample = Mathf.Abs(sample);
                         }
                         // The raw value and the CPR and zap offsets are divided by 30. For
                         // example, raw 300 becomes -300 and then -10.
-                        var normval = ((dumcheck + tempcpr + tempcov) / 30f);
+                        var normval = ((sample + tempcpr + tempcov) / 30f);
                         if (normval > yMax)
                         {
                             normval = yMax;
@@ -264,16 +264,16 @@ public class NewPulseLineRenderer : MonoBehaviour
                     //Lead II
                     if ((LineNumber == 1) && (statScript.ECGCheckbox.GetComponent<Toggle>().isOn == true) && statScript.ECGConnected == true)
                     {
-                        var dumcheck = int.Parse(statScript.EcgIIHt[m]);
-                        if (dumcheck > 0)
+                        var sample = int.Parse(statScript.EcgIIHt[m]);
+                        if (sample > 0)
                         {
-                            dumcheck = -dumcheck;
+                            sample = -sample;
                         }
                         else
                         {
-                            dumcheck = Mathf.Abs(dumcheck);
+                            sample = Mathf.Abs(sample);
                         }
-                        var normval = ((dumcheck + tempcpr + tempcov) / 30f);
+                        var normval = ((sample + tempcpr + tempcov) / 30f);
                         if (normval > yMax)
                         {
                             normval = yMax;

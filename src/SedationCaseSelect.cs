@@ -1855,9 +1855,9 @@ public class SedationCaseSelect : MonoBehaviour
 					
 						
 					//Mark completed Cases
-					List<int> NumLigit = new List<int>();
+					List<int> CompletedCaseIndexes = new List<int>();
 					int CompCaseIndex = 1;
-					int casenum1 = 1;
+					int DemoCaseNum = 1;
 					// DemoCatCase is "Category-N". In demo mode only the Nth record is listed.
 					// Without a "-" after the first character, N stays 1.
 					if (statScript.DemoCatCase != ""){
@@ -1868,7 +1868,7 @@ public class SedationCaseSelect : MonoBehaviour
 							string[] Splitter = statScript.DemoCatCase.Split(FileSplit1);
 						
 							if (Splitter.Length > 0 && Splitter[1] != ""){
-								casenum1 = int.Parse(Splitter[1]);
+								DemoCaseNum = int.Parse(Splitter[1]);
 				}
 						
 		}
@@ -1895,7 +1895,7 @@ public class SedationCaseSelect : MonoBehaviour
 						if (CompletedSimCases[i1].IndexOf(CaseNameCheck) > -1){
 							print ("Case Match:"+CompletedSimCases[i1]);
 							
-							NumLigit.Add(CompCaseIndex);
+							CompletedCaseIndexes.Add(CompCaseIndex);
 						}
 					}
 				}
@@ -1917,12 +1917,12 @@ public class SedationCaseSelect : MonoBehaviour
 		
 			if (!statScript.DemoSim && dbrow1 != ""){
 				  m_DropOptions.Add(dbrow1);
-			}else if (statScript.DemoSim && i == casenum1 && dbrow1 != ""){
+			}else if (statScript.DemoSim && i == DemoCaseNum && dbrow1 != ""){
 				 m_DropOptions.Add(dbrow1);
 			}
 		
 			
-           NumLigit.RemoveAll(index => index == m_DropOptions.Count);
+           CompletedCaseIndexes.RemoveAll(index => index == m_DropOptions.Count);
            i++;
            CompCaseIndex = m_DropOptions.Count;
         }
@@ -1935,12 +1935,12 @@ public class SedationCaseSelect : MonoBehaviour
 					SelectCaseDropDown.SetActive(true);
 			CaseInfo.GetComponent<TMP_Text>().text = "Cases Loaded Successfully. \n\nPlease Select a Case for more info.";
 				//Dim Marked Completed Cases
-				if (NumLigit.Count > 0){
+				if (CompletedCaseIndexes.Count > 0){
 					for (int i1 = 0; i1 < m_DropOptions.Count; i1++){
 						
 						bool ChangeTextCase = false;
-						for (int t = 0; t < NumLigit.Count; t++){
-							if (NumLigit[t] == i1){
+						for (int t = 0; t < CompletedCaseIndexes.Count; t++){
+							if (CompletedCaseIndexes[t] == i1){
 								ChangeTextCase = true;
 							}
 						}
